@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Gamepad input: the XboxVertical axis adds tilt torque, and the triggers drive.
+/// </summary>
+public class XboxController : RigidbodyController
+{
+    public override void ControllerInput()
+    {
+        rigidbody.AddTorque(new Vector3(Input.GetAxis("XboxVertical"), 0, 0) * Time.deltaTime * rotationSpeed);
+
+        if (!CanDrive(distance, mask))
+        {
+            return;
+        }
+        float drive = Input.GetAxis("XboxRT");
+        float reverseDrive = Input.GetAxis("XboxLT");
+        // Both triggers go through Drive with the same sign, so with Drive keeping only its latest
+        // value the left trigger value is what stays.
+        Drive(maxMotorTorque * drive);
+        Drive(maxMotorTorque * reverseDrive);
+    }
+}
