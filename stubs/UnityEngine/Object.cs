@@ -44,6 +44,10 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             EngineHost.Instantiate(original, parent, (position, rotation));
 
+        /// <summary>The components of the type on active objects of the running scene.</summary>
+        public static T[] FindObjectsOfType<T>() =>
+            EngineHost.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToArray();
+
         /// <summary>Takes effect at the end of the frame; a game object takes its children with it.</summary>
         public static void Destroy(Object obj)
         {
