@@ -237,9 +237,9 @@ namespace Steamworks
                 if (f[0] == "board" && f.Length >= 3) file.boards.Add((f[1], f[2] == "Ascending"));
                 else if (f[0] == "entry" && f.Length >= 5) file.entries.Add((f[1], f[2], f[3] == "friend", int.Parse(f[4])));
             }
-            foreach (var e in file.entries.Where(e => !file.boards.Any(b => b.name == e.board)).ToList())
+            foreach (var board in file.entries.Select(e => e.board).Distinct().Where(n => !file.boards.Any(b => b.name == n)).ToList())
             {
-                file.boards.Add((e.board, false));
+                file.boards.Add((board, false));
             }
             return file;
         }
