@@ -15,7 +15,7 @@ public class Level
     public const float GRID_INTERVAL = 0.5f;
     public const int START_MONEY = 1000;
 
-    public GameObject GlobalUI, GridPoints, Car, EscMenu, EndScreen, Leaderboard, Rows, Camera, Boat, Water, Obstacle;
+    public GameObject RoadPrefab, GlobalUI, GridPoints, Car, EscMenu, EndScreen, Leaderboard, Rows, Camera, Boat, Water, Obstacle;
     public Resource Resource;
     public BuildRoad BuildRoad;
     public RigidbodyController CarController;
@@ -105,7 +105,7 @@ public class Level
         Add<GridItem>(gridItem, "gridBackground", background, "gridSelector", selector);
         Add<OnMouseHoverAndExit>(gridItem, "renderer", gridItem.GetComponent<MeshRenderer>(), "unselected", gridMaterial, "selected", gridSelected);
 
-        var road = EngineHost.Prefab("Road");
+        var road = RoadPrefab = EngineHost.Prefab("Road");
         road.layer = ROAD_LAYER;
         Box(road, Vector3.zero, new Vector3(2, 0.1f, 1), new Material("Road"));
         Add<RoadCostContainer>(road);
