@@ -265,7 +265,7 @@ public class Level
     /// <summary>Puts a controller on the car with the level's wheels, ground mask and events.</summary>
     public T AddController<T>() where T : RigidbodyController
     {
-        var wheels = Car.GetComponentsInChildren<WheelCollider>();
+        var wheels = Car.GetComponentsInChildren<WheelCollider>(true);
         return Add<T>(Car, "leftFrontWheel", wheels[0], "rightFrontWheel", wheels[1], "leftBackWheel", wheels[2], "rightBackWheel", wheels[3],
             "mask", (1 << TERRAIN_LAYER) | (1 << ROAD_LAYER), "levelResetEvent", LevelResetEvent, "finishEvent", FinishEvent,
             "buttonDriveEvent", DriveEvent, "buttonBuildEvent", BuildEvent, "buttonPlayAgainEvent", PlayAgainEvent);
