@@ -143,12 +143,12 @@ public class Session
         var cam = Level.Camera.transform.position;
         s["camera"] = string.Format(inv, "({0:0.0}, {1:0.0}, {2:0.0}){3}", cam.x, cam.y, cam.z,
             Level.Camera.GetComponent<CameraFollowSmooth>().enabled ? " following the car" : "");
-        s["hud stars"] = string.Join(", ", Level.HudStars.Where(h => h.activeInHierarchy).Select(h => h.name + " " + h.GetComponent<Animator>().state));
-        s["end stars"] = string.Join(", ", Level.EndStars.Where(h => h.activeInHierarchy).Select(h => h.name));
+        s["hud stars"] = string.Join(", ", Level.HudStars.Where(h => h.activeInHierarchy)
+            .Select(h => h.name + " " + (h.GetComponent<Animator>().state ?? "shown")).DefaultIfEmpty("none"));
+        s["end stars"] = string.Join(", ", Level.EndStars.Where(h => h.activeInHierarchy).Select(h => h.name).DefaultIfEmpty("none"));
         s["menu animation"] = Level.EscMenu.GetComponent<Animator>().GetBool("IsOpen") ? "open" : "closed";
-        Level.MusicMixer.GetFloat("main", out var music);
-        Level.EffectsMixer.GetFloat("main", out var effects);
-        s["mixers"] = string.Format(inv, "music {0}, effects {1}", music, effects);
+        string Mixer(UnityEngine.Audio.AudioMixer m) => m.GetFloat("main", out var v) ? v.ToString(inv) : "not set";
+        s["mixers"] = "music " + Mixer(Level.MusicMixer) + ", effects " + Mixer(Level.EffectsMixer);
         var rows = Level.Rows.GetComponentsInChildren<SetScoreBarUI>().Select(r => string.Join(" ", r.GetComponentsInChildren<Text>().Select(t => t.text)));
         s["leaderboard rows"] = string.Join("; ", rows.DefaultIfEmpty("none"));
         if (scenery)
