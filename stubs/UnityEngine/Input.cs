@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, A, D, S, W, Z, UpArrow, DownArrow, LeftArrow, RightArrow, LeftShift, LeftControl, Escape, Space, Return
+        None, A, D, S, W, Z, UpArrow, DownArrow, LeftArrow, RightArrow, LeftShift, LeftControl
     }
 
     public static class Input
@@ -20,7 +20,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetMouseButton(int button) => buttons[button];
         public static bool GetMouseButtonDown(int button) => buttonsDown[button];
         public static bool GetMouseButtonUp(int mouseButton) => buttonsUp[mouseButton];
 

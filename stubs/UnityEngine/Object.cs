@@ -159,8 +159,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour b && gameObject != null) EngineHost.RefreshBehaviour(b);
             }
         }
-
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -181,8 +179,6 @@ namespace UnityEngine
             if (c.Step()) routines.Add(c);
             return c;
         }
-
-        public void StopAllCoroutines() => routines.Clear();
     }
 
     public class ScriptableObject : Object
@@ -244,7 +240,6 @@ namespace UnityEngine
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
-        public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();

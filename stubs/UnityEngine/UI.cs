@@ -30,8 +30,6 @@ namespace UnityEngine.Events
             copy.listeners = new List<Delegate>(listeners);
             return copy;
         }
-
-        public void RemoveAllListeners() => listeners.Clear();
     }
 
     public class UnityEvent : UnityEventBase
