@@ -68,17 +68,21 @@ public class Level
         return button;
     }
 
-    /// <summary>Loads Level1 as a scene load does: builds every object, then runs Awake and OnEnable.</summary>
-    public static Level Load(bool withSteamManager = true)
+    /// <summary>
+    /// Loads Level1 as a scene load does: builds every object, then runs Awake and OnEnable. The car's
+    /// controller is "xbox" (XboxController in place of the keyboard's), "simple" (SimpleCarController
+    /// beside it) or null (the keyboard's alone).
+    /// </summary>
+    public static Level Load(bool withSteamManager = true, string controller = null)
     {
         EngineHost.BeginLoad("Level1", 1);
         var level = new Level();
-        level.Build(withSteamManager);
+        level.Build(withSteamManager, controller);
         EngineHost.EndLoad();
         return level;
     }
 
-    private void Build(bool withSteamManager)
+    private void Build(bool withSteamManager, string controller)
     {
         DriveEvent = Asset<EventObject>("Button Drive Event");
         BuildEvent = Asset<EventObject>("Button Build Event");
@@ -152,7 +156,7 @@ public class Level
         Add<SetText>(difficultyText.gameObject, "mdas", difficulty, "text", difficultyText);
         var exit = Button("Exit", EscMenu.transform, null);
         exit.onClick.AddListener(Add<ExitGame>(exit.gameObject).Exit);
-        Button("Resume", EscMenu.transform, () => EscMenu.SetActive(false));
+        Button("Resume", EscMenu.transform, () => EscMenu.SendMessage("CloseMenu"));
         Button("Menu", canvas.transform, () => EscMenu.SetActive(true));
 
         // End screen with the leaderboard panel.
@@ -224,7 +228,12 @@ public class Level
         Add<WheelRotationController>(Car, "FL", Wheels[0], "FR", Wheels[1], "RL", Wheels[2], "RR", Wheels[3],
             "FLWheelCollider", Wheels[0].GetComponent<WheelCollider>(), "FRWheelCollider", Wheels[1].GetComponent<WheelCollider>(),
             "RLWheelCollider", Wheels[2].GetComponent<WheelCollider>(), "RRWheelCollider", Wheels[3].GetComponent<WheelCollider>());
-        CarController = AddController<KeyboardController>();
+        CarController = controller == "xbox" ? AddController<XboxController>() : AddController<KeyboardController>();
+        if (controller == "simple")
+        {
+            Add<SimpleCarController>(Car, "leftFrontWheel", Wheels[0].GetComponent<WheelCollider>(), "rightFrontWheel", Wheels[1].GetComponent<WheelCollider>(),
+                "leftBackWheel", Wheels[2].GetComponent<WheelCollider>(), "rightBackWheel", Wheels[3].GetComponent<WheelCollider>(), "maxMotorTorque", 500f);
+        }
         Engine = Sound(Car, "Engine", 1f);
         Add<EngineRigidbodySoundHandler>(Car, "engineSound", Engine);
 

@@ -17,9 +17,9 @@ public class Session
     public readonly Level Level;
     private readonly Dictionary<string, string> shown = new Dictionary<string, string>();
 
-    public Session(bool withSteamManager = true)
+    public Session(bool withSteamManager = true, string controller = null)
     {
-        Level = Level.Load(withSteamManager);
+        Level = Level.Load(withSteamManager, controller);
         Frames(START_FRAMES);
     }
 
@@ -132,9 +132,10 @@ public class Session
         var hovered = points.Where(p => p.GetComponent<MeshRenderer>().material.name == "Grid Selected").Select(p => Grid(p.transform.position));
         s["hover"] = string.Join(", ", hovered.DefaultIfEmpty("none"));
         var body = Level.Car.GetComponent<Rigidbody>();
-        s["car"] = string.Format(inv, "z {0:0.0} y {1:0.0} speed {2:0.0}, {3}, {4}", body.transform.position.z, body.transform.position.y,
-            body.velocity.magnitude, body.isKinematic ? "frozen" : "driving",
-            Level.Car.GetComponent<MeshRenderer>().material.color.a < 1 ? "see-through" : "opaque");
+        s["car"] = string.Format(inv, "z {0:0.0} y {1:0.0} speed {2:0.0} along z tilt {5:0;-0;0} degrees, {3}, {4}", body.transform.position.z,
+            body.transform.position.y, body.velocity.z, body.isKinematic ? "frozen" : "driving",
+            Level.Car.GetComponent<MeshRenderer>().material.color.a < 1 ? "see-through" : "opaque",
+            Math.Atan2(-body.transform.forward.y, body.transform.forward.z) * Mathf.Rad2Deg);
         s["wheels"] = string.Format(inv, "{0:0} rpm", Level.Wheels[0].GetComponent<WheelCollider>().rpm);
         s["engine sound"] = Level.Engine.isPlaying ? "on" : "off";
         var panels = new[] { Level.EscMenu, Level.EndScreen, Level.Leaderboard }.Where(p => p.activeInHierarchy).Select(p => p.name);

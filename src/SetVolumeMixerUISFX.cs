@@ -43,6 +43,10 @@ public class SetVolumeMixerUISFX : MonoBehaviour
         sliderValue = slider.value;
         overalSound.SetFloat(MASTER_CHANNEL_NAME, sliderValue);
         SaveVolumeLevel();
+        if (sliderValue.Equals(MIN_SOUND))
+        {
+            SetVolumeOff();
+        }
     }
     private void SaveVolumeLevel()
     {

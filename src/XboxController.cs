@@ -15,9 +15,8 @@ public class XboxController : RigidbodyController
         }
         float drive = Input.GetAxis("XboxRT");
         float reverseDrive = Input.GetAxis("XboxLT");
-        // Both triggers go through Drive with the same sign, so with Drive keeping only its latest
-        // value the left trigger value is what stays.
+        // The left trigger goes through Drive with the opposite sign, so it backs the car.
         Drive(maxMotorTorque * drive);
-        Drive(maxMotorTorque * reverseDrive);
+        Drive(-maxMotorTorque * reverseDrive);
     }
 }

@@ -70,6 +70,11 @@ public class CameraAndMenuTests : LevelTest
         Assert.Contains("text Difficulty: Easy\n", menu);
         Assert.Contains("menu animation: open\n", menu);
         Run("slider Music -20", "slider Effects -10");
+        Assert.Contains("menu animation: closed\n", Run("button Resume"));
+        Assert.True(Level.EscMenu.activeSelf);
+        Run("wait 35");
+        Assert.False(Level.EscMenu.activeSelf);
+        Run("button Menu");
         Assert.Equal(-20f, Mixer(Level.MusicMixer));
         Assert.Equal(-10f, Mixer(Level.EffectsMixer));
         Assert.Contains("the game has quit", Run("button Exit"));
@@ -80,15 +85,16 @@ public class CameraAndMenuTests : LevelTest
     }
 
     [Fact]
-    public void MusicAtItsMinimumMutesAndStaysMuted()
+    public void MusicAndEffectsAtTheirMinimumMuteAndStayMuted()
     {
         Start();
         Run("button Menu", "slider Music -40", "slider Effects -40");
         Assert.Equal(-1000f, Mixer(Level.MusicMixer));
-        Assert.Equal(-40f, Mixer(Level.EffectsMixer));
+        Assert.Equal(-1000f, Mixer(Level.EffectsMixer));
         Start();
         Run("button Menu");
         Assert.Equal(-1000f, Mixer(Level.MusicMixer));
+        Assert.Equal(-1000f, Mixer(Level.EffectsMixer));
         Assert.Equal(-40f, Level.EscMenu.transform.Cast<Transform>().Single(t => t.name == "Music").GetComponent<Slider>().value);
     }
 

@@ -77,29 +77,19 @@ public class DriveTests : LevelTest
     [Fact]
     public void XboxTriggersAndTheSimpleControllersAxisDriveTheCar()
     {
-        Start();
-        Object.Destroy(Level.CarController);
-        Session.Frames(1);
-        Level.Car.SetActive(false);
-        Level.AddController<XboxController>();
-        Level.Car.SetActive(true);
-        Session.Frames(1);
+        Start(controller: "xbox");
+        Assert.Null(Level.Car.GetComponent<KeyboardController>());
         Run("button Drive", "axis XboxRT 1 20");
         Assert.True(Body.velocity.z > 2);
+        Run("axis XboxLT 1 20");
+        Assert.True(Body.velocity.z < 0);
         Run("axis XboxVertical 1 5");
         Assert.True(Body.angularVelocity.x > 0);
 
-        Start();
-        var simple = Level.Car.AddComponent<SimpleCarController>();
-        var wheels = Level.Car.GetComponentsInChildren<WheelCollider>();
-        foreach (var (field, i) in new[] { ("leftFrontWheel", 0), ("rightFrontWheel", 1), ("leftBackWheel", 2), ("rightBackWheel", 3) })
-        {
-            EngineHost.Set(simple, field, wheels[i]);
-        }
-        simple.maxMotorTorque = 500;
+        Start(controller: "simple");
         Run("button Drive", "axis Vertical 1 20");
         Assert.True(Body.velocity.z > 1);
-        Assert.Equal(500f, wheels[0].motorTorque);
+        Assert.Equal(500f, Level.Wheels[0].GetComponent<WheelCollider>().motorTorque);
     }
 
     [Fact]

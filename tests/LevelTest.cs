@@ -29,7 +29,7 @@ public abstract class LevelTest : IDisposable
     protected RoadCostContainer[] Roads => UnityEngine.Object.FindObjectsOfType<RoadCostContainer>();
     protected Rigidbody Body => Level.Car.GetComponent<Rigidbody>();
 
-    protected Session Start(bool withSteamManager = true) => Session = new Session(withSteamManager);
+    protected Session Start(bool withSteamManager = true, string controller = null) => Session = new Session(withSteamManager, controller);
 
     protected string Run(params string[] lines) => string.Concat(lines.Select(Session.Run));
 

@@ -127,6 +127,12 @@ namespace UnityEngine
             return transform.parent == null ? default : transform.parent.gameObject.GetComponentInParent<T>();
         }
 
+        /// <summary>Calls the method of that name on each script of the object, private ones included.</summary>
+        public void SendMessage(string methodName)
+        {
+            foreach (var b in GetComponents<MonoBehaviour>()) EngineHost.Send(b, methodName);
+        }
+
         /// <summary>The first active game object of the running scene with this name.</summary>
         public static GameObject Find(string name) =>
             EngineHost.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
