@@ -272,7 +272,7 @@ public class Level
     }
 
     /// <summary>Puts a controller on the car with the level's wheels, ground mask and events.</summary>
-    public T AddController<T>() where T : RigidbodyController
+    private T AddController<T>() where T : RigidbodyController
     {
         var wheels = Car.GetComponentsInChildren<WheelCollider>(true);
         return Add<T>(Car, "leftFrontWheel", wheels[0], "rightFrontWheel", wheels[1], "leftBackWheel", wheels[2], "rightBackWheel", wheels[3],

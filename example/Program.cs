@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// The start: loads Level1 (with the car's controller that the argument names: xbox or simple), then reads the player's input lines from standard input and prints,
-/// after each, what changed on screen.
+/// The start: loads Level1, with the car's controller that the argument names (xbox or simple), then
+/// reads the player's input lines from standard input and prints, after each, what changed on screen.
 /// </summary>
 public static class Program
 {
