@@ -242,7 +242,7 @@ public class Level
         var finishEvents = new UnityEvent();
         finishEvents.AddListener(FinishEvent.Invoke);
         finishEvents.AddListener(() => EndScreen.SetActive(true));
-        Add<TriggerEventsOnCollision>(finish, "events", finishEvents);
+        Add<TriggerEventsOnCollision>(finish, "events", finishEvents, "mask", 1 << Car.layer);
 
         // The main camera: keyboard and mouse pan, zoom, and a follow camera that Drive turns on.
         Camera = Make("Main Camera");

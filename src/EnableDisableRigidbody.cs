@@ -12,7 +12,7 @@ public class EnableDisableRigidbody : MonoBehaviour
 
     private void Awake()
     {
-        rigid = rigidbodyController.GetComponent<Rigidbody>();
+        rigid = rigidbodyController != null ? rigidbodyController.GetComponent<Rigidbody>() : null;
         if (rigidbodyController == null || rigid == null)
         {
             Debug.LogWarning("RigidbodyController is not set in the inspector on the" + name + " object! Or there is sosomething wrong with rigid!");

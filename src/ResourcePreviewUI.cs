@@ -8,12 +8,23 @@ public class ResourcePreviewUI : MonoBehaviour
 
     private Color redColor = new Color(1, 0, 0);
 
+    private Color startColor;
+
+    private void Awake()
+    {
+        startColor = text.color;
+    }
+
     public void SetText(string text, bool canBuy)
     {
-        // Only the unaffordable case sets a colour; otherwise the current colour stays.
+        // Unaffordable amounts are red; affordable ones get the label's own colour back.
         if (!canBuy)
         {
             this.text.color = redColor;
+        }
+        else
+        {
+            this.text.color = startColor;
         }
         this.text.text = text;
     }

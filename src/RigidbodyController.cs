@@ -148,9 +148,9 @@ public abstract class RigidbodyController : MonoBehaviour
         }
         else
         {
-            // Past the limit, negative input still pushes backward. Zero or positive input cuts
-            // all wheel torque.
-            if (torque < 0)
+            // Past the forward limit, negative input still pushes backward. Otherwise all wheel
+            // torque is cut, so reverse speed stays within the limit too.
+            if (torque < 0 && rigidbody.velocity.z > 0)
             {
                 rigidbody.AddForce(-transform.forward * Time.deltaTime * speed);
             }

@@ -12,16 +12,23 @@ public class ShowCostPreview : MonoBehaviour
 
     [SerializeField] private Text text;
 
+    private Color startColor;
+
+    private void Awake()
+    {
+        startColor = text.color;
+    }
+
     public void SetMoney(int amount, bool canBuy)
     {
         if(canBuy)
         {
+        text.color = startColor;
         text.text = amount.ToString();
         }
         else
         {
 
-        // The red color stays once set; an affordable amount afterwards does not reset it.
         text.color = new Color(1, 0, 0);
         text.text = amount.ToString();
         }

@@ -33,8 +33,8 @@ public class SteamLeaderboards : MonoBehaviour
 
     private SteamLeaderboard_t currentLeaderboard;
     /// <summary>
-    /// Set only once the find-or-create call returns; uploads before that are dropped rather than
-    /// queued.
+    /// Set only once the find-or-create call returns a board; uploads before that are dropped
+    /// rather than queued.
     /// </summary>
     private bool s_initialized = false;
     private bool canUpload = false;
@@ -182,7 +182,7 @@ public class SteamLeaderboards : MonoBehaviour
         Debug.Log("STEAM LEADERBOARDS: Found - " + pCallback.m_bLeaderboardFound + " leaderboardID - " + pCallback.m_hSteamLeaderboard.m_SteamLeaderboard);
 
         currentLeaderboard = pCallback.m_hSteamLeaderboard;
-		s_initialized = true;
+		s_initialized = !failure && pCallback.m_bLeaderboardFound != 0;
 	}
 
     private void OnLeaderboardUploadResult(LeaderboardScoreUploaded_t pCallback, bool failure)

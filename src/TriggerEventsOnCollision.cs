@@ -11,7 +11,8 @@ public class TriggerEventsOnCollision : MonoBehaviour {
 
 	private void OnTriggerEnter(Collider other) 
 	{ 
-		// Fires for any collider entering; the layer mask is not checked.
+		// Fires only for colliders on the mask's layers.
+		if ((mask & (1 << other.gameObject.layer)) == 0) return;
 		events.Invoke();
 		if(other.GetComponent<EngineRigidbodySoundHandler>() != null)
 			other.GetComponent<EngineRigidbodySoundHandler>().TurnOffControlEngineAudio();

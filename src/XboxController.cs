@@ -15,8 +15,7 @@ public class XboxController : RigidbodyController
         }
         float drive = Input.GetAxis("XboxRT");
         float reverseDrive = Input.GetAxis("XboxLT");
-        // The left trigger goes through Drive with the opposite sign, so it backs the car.
-        Drive(maxMotorTorque * drive);
-        Drive(-maxMotorTorque * reverseDrive);
+        // One Drive call with the right trigger less the left, so the left backs the car.
+        Drive(maxMotorTorque * (drive - reverseDrive));
     }
 }

@@ -115,13 +115,21 @@ public class CameraAndMenuTests : LevelTest
     }
 
     [Fact]
-    public void ShowCostPreviewKeepsOneHolderMovesItTurnsRedAndRemovesIt()
+    public void CostPreviewsKeepOneHolderMoveItAreRedOnlyWhenShortAndRemoveIt()
     {
         Start();
-        var preview = new GameObject("Cost Preview").AddComponent<ShowCostPreview>();
+        var holders = new GameObject("Cost Previews");
+        holders.SetActive(false);
+        var preview = holders.AddComponent<ShowCostPreview>();
+        var label = holders.AddComponent<ResourcePreviewUI>();
         var text = new GameObject("Cost").AddComponent<Text>();
         EngineHost.Set(preview, "moneyDisplay", EngineHost.Prefab("Money Display"));
         EngineHost.Set(preview, "text", text);
+        EngineHost.Set(label, "text", text);
+        holders.SetActive(true);
+        label.SetText("50$", false);
+        label.SetText("50$", true);
+        Assert.Equal(Color.white, text.color);
         preview.ShowObject(new Vector3(1, 2, 3));
         preview.ShowObject(new Vector3(4, 5, 6));
         var holder = Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Money Display(Clone)");
@@ -129,7 +137,7 @@ public class CameraAndMenuTests : LevelTest
         preview.SetMoney(100, false);
         preview.SetMoney(50, true);
         Assert.Equal("50", text.text);
-        Assert.Equal(Color.red, text.color);
+        Assert.Equal(Color.white, text.color);
         preview.HideObject();
         Session.Frames(1);
         Assert.True(holder == null);

@@ -63,7 +63,7 @@ public class DriveTests : LevelTest
     }
 
     [Fact]
-    public void SBacksAndADTiltTheCar()
+    public void SBacksWithinTheSpeedLimitAndADTiltTheCar()
     {
         Start();
         Run("button Drive", "hold S 20");
@@ -72,6 +72,10 @@ public class DriveTests : LevelTest
         Assert.True(Body.angularVelocity.x < 0);
         Run("hold D 10");
         Assert.True(Body.angularVelocity.x > 0);
+        Body.velocity = new Vector3(0, 0, -20);
+        Run("hold S 1");
+        Assert.True(Body.velocity.z >= -20);
+        Assert.Equal(0f, Level.Wheels[0].GetComponent<WheelCollider>().motorTorque);
     }
 
     [Fact]
@@ -81,6 +85,7 @@ public class DriveTests : LevelTest
         Assert.Null(Level.Car.GetComponent<KeyboardController>());
         Run("button Drive", "axis XboxRT 1 20");
         Assert.True(Body.velocity.z > 2);
+        Assert.Equal(500f, Level.Wheels[0].GetComponent<WheelCollider>().motorTorque);
         Run("axis XboxLT 1 20");
         Assert.True(Body.velocity.z < 0);
         Run("axis XboxVertical 1 5");

@@ -104,8 +104,7 @@ namespace Steamworks
         {
             var file = SteamServer.Read();
             int index = file.boards.FindIndex(b => b.name == name);
-            bool found = index >= 0;
-            if (!found)
+            if (index < 0)
             {
                 file.boards.Add((name, sort == ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending));
                 SteamServer.Write(file);
@@ -114,7 +113,8 @@ namespace Steamworks
             return SteamAPI.Answer(new LeaderboardFindResult_t
             {
                 m_hSteamLeaderboard = new SteamLeaderboard_t { m_SteamLeaderboard = (ulong)index + 1 },
-                m_bLeaderboardFound = (byte)(found ? 1 : 0)
+                // Found or created: either way the handle names a board.
+                m_bLeaderboardFound = 1
             }, false);
         }
 
