@@ -56,7 +56,7 @@ public class BuildGrid : MonoBehaviour
             {
                 // The grid lies in the y and z plane at this object's x: columns step along z,
                 // rows along y. With the defaults it is 10 by 5 points, 0.5 apart.
-                var obj = Instantiate(gridObject, new Vector3(transform.position.x ,y * gridInterval + transform.position.y, x * gridInterval + transform.position.z),
+                Instantiate(gridObject, new Vector3(transform.position.x ,y * gridInterval + transform.position.y, x * gridInterval + transform.position.z),
                     Quaternion.identity, gridParent.transform);
             }
         }

@@ -363,7 +363,7 @@ public class BuildRoad : MonoBehaviour
         costPreview = Instantiate(costUI);
         // The cost label sits at the end point, shifted along x and z by the serialized offsets.
         costPreview.transform.position = new Vector3(secondPosTemp.x + costUIOffSetX, 
-            secondPosTemp.y, secondPosTemp.z + costUIOffSetZ); ;
+            secondPosTemp.y, secondPosTemp.z + costUIOffSetZ);
         costPreview.GetComponent<ResourcePreviewUI>().SetText(CalculateCost(firstPos, secondPosTemp).ToString() + "$", 
             moneyResource.CanDetractAmount(CalculateCost(firstPos, secondPosTemp)));
     }

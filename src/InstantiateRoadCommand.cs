@@ -28,16 +28,15 @@ public class InstantiateRoadCommand : ICommand
     public void Execute()
     {
         // The prefab reference is used once here and then replaced by the spawned road below.
-        Transform tempRoad = Object.Instantiate(roadPrefab).transform;
-        GameObject temp = tempRoad.SetScaleAndLookAt(fromPos, toPos);
+        GameObject road = Object.Instantiate(roadPrefab).transform.SetScaleAndLookAt(fromPos, toPos);
 
-        temp.GetComponent<RoadCostContainer>().SetCost(roadCost);
+        road.GetComponent<RoadCostContainer>().SetCost(roadCost);
         // The cost is stored on the road before the resource is charged.
         resource.DetractResource(roadCost);
 
         // Save the version in the game as lastly instantiated to use as instanceID so we can find
         // it in the List and remove regardless of its actual transform and pos
-        roadPrefab = temp;
+        roadPrefab = road;
     }
 
     /// <summary>

@@ -106,8 +106,7 @@ public class SteamLeaderboards : MonoBehaviour
             }
 
             Debug.Log("uploading score(" + resource.GetScore() + ") to steam leaderboard(" + GetNameForLeaderboard() + ")");
-            // The score is truncated to an int, so any fractional part of the budget is lost.
-            SteamAPICall_t handle = SteamUserStats.UploadLeaderboardScore(currentLeaderboard, s_leaderboardMethod, (int)resource.GetScore(), null, 0);
+            SteamAPICall_t handle = SteamUserStats.UploadLeaderboardScore(currentLeaderboard, s_leaderboardMethod, resource.GetScore(), null, 0);
             m_uploadResult.Set(handle, OnLeaderboardUploadResult);
         }
     }
@@ -163,8 +162,7 @@ public class SteamLeaderboards : MonoBehaviour
     private string GetNameForLeaderboard()
     {
         // One board per scene, so renaming a scene starts a new, empty leaderboard.
-        string name =  SceneManager.GetActiveScene().name + LOWEST_BUDGET;
-        return name;
+        return SceneManager.GetActiveScene().name + LOWEST_BUDGET;
     }
 
     private void FindOrCreateLeaderboard()

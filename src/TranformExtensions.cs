@@ -8,22 +8,18 @@ public static class TranformExtensions
     /// </summary>
     public static GameObject SetScaleAndLookAt(this Transform objectToTransform, Vector3 pos, Vector3 lookAtPos)
     {
-
-        pos = new Vector3(pos.x, pos.y, pos.z);
-        lookAtPos = new Vector3(lookAtPos.x, lookAtPos.y, lookAtPos.z);
-
         objectToTransform.position = Vector3.Lerp(pos, lookAtPos, 0.5f);
         objectToTransform.LookAt(lookAtPos);
 
         // When the points coincide, the object is hidden by scaling it to zero.
         if (Mathf.Approximately(Vector3.Distance(pos, lookAtPos), 0f))
         {
-            objectToTransform.transform.localScale = new Vector3(0, 0, 0);
+            objectToTransform.localScale = new Vector3(0, 0, 0);
         }
 
         else
         {
-            objectToTransform.transform.localScale = new Vector3(objectToTransform.localScale.x, objectToTransform.localScale.y, Vector3.Distance(pos, lookAtPos));
+            objectToTransform.localScale = new Vector3(objectToTransform.localScale.x, objectToTransform.localScale.y, Vector3.Distance(pos, lookAtPos));
         }
 
         return objectToTransform.gameObject;
