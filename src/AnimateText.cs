@@ -30,7 +30,7 @@ public class AnimateText : MonoBehaviour
     IEnumerator AnimateTextSmall()
     {
         Vector3 startPos = transform.localScale;
-        Vector3 endPos = new Vector3(0, 0, 0);
+        Vector3 endPos = Vector3.zero;
 
         float timer = 0;
 

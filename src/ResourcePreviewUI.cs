@@ -6,7 +6,7 @@ public class ResourcePreviewUI : MonoBehaviour
     [SerializeField]
     private Text text;
 
-    private Color redColor = new Color(1, 0, 0);
+    private Color redColor = Color.red;
 
     private Color startColor;
 

@@ -185,8 +185,8 @@ public abstract class RigidbodyController : MonoBehaviour
     {
         transform.position = playerStartPos;
         transform.rotation = playerStartRot;
-        rigidbody.velocity = new Vector3(0, 0, 0);
-        rigidbody.angularVelocity = new Vector3(0, 0, 0);
+        rigidbody.velocity = Vector3.zero;
+        rigidbody.angularVelocity = Vector3.zero;
         rigidbody.centerOfMass = Vector3.zero;
         rigidbody.inertiaTensorRotation = Quaternion.identity;
         Drive(0);
@@ -197,8 +197,8 @@ public abstract class RigidbodyController : MonoBehaviour
     /// </summary>
     public void ResetVelocity()
     {
-        rigidbody.velocity = new Vector3(0, 0, 0);
-        rigidbody.angularVelocity = new Vector3(0, 0, 0);
+        rigidbody.velocity = Vector3.zero;
+        rigidbody.angularVelocity = Vector3.zero;
         rigidbody.centerOfMass = Vector3.zero;
         rigidbody.inertiaTensorRotation = Quaternion.identity;
         Drive(0);

@@ -29,7 +29,7 @@ public class ShowCostPreview : MonoBehaviour
         else
         {
 
-        text.color = new Color(1, 0, 0);
+        text.color = Color.red;
         text.text = amount.ToString();
         }
     }

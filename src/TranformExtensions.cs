@@ -14,7 +14,7 @@ public static class TranformExtensions
         // When the points coincide, the object is hidden by scaling it to zero.
         if (Mathf.Approximately(Vector3.Distance(pos, lookAtPos), 0f))
         {
-            objectToTransform.localScale = new Vector3(0, 0, 0);
+            objectToTransform.localScale = Vector3.zero;
         }
 
         else
