@@ -17,18 +17,18 @@ public class AnimateResource : MonoBehaviour
     public void AnimateText(int amount, bool positive)
     {
         // Each call spawns a new text object under the start panel; nothing here removes it.
-        GameObject temp = Instantiate(textField, startPanel.transform);
+        GameObject resourceText = Instantiate(textField, startPanel.transform);
 
         // Data about resources colors and what to print are set here
         if (positive)
         {
-            temp.GetComponent<Text>().color = Color.red;
-            temp.GetComponent<Text>().text = "-" + amount.ToString();
+            resourceText.GetComponent<Text>().color = Color.red;
+            resourceText.GetComponent<Text>().text = "-" + amount.ToString();
         }
         else
         {
-            temp.GetComponent<Text>().color = Color.green;
-            temp.GetComponent<Text>().text = "+" + amount.ToString();
+            resourceText.GetComponent<Text>().color = Color.green;
+            resourceText.GetComponent<Text>().text = "+" + amount.ToString();
         }
     }
 }

@@ -29,7 +29,7 @@ public class SetStarsUI : MonoBehaviour
         SetStars();
         if (refreshWhenResourceChange)
         {
-            resource.OnValueChange.AddListener(SetStartUI);
+            resource.OnValueChange.AddListener(AnimateStars);
         }
     }
 
@@ -37,13 +37,13 @@ public class SetStarsUI : MonoBehaviour
     {
         if (refreshWhenResourceChange)
         {
-            resource.OnValueChange.RemoveListener(SetStartUI);
+            resource.OnValueChange.RemoveListener(AnimateStars);
         }
     }
 
     private void Awake()
     {
-        // Animators are fetched only when refreshing is on, since only SetStartUI uses them.
+        // Animators are fetched only when refreshing is on, since only AnimateStars uses them.
         if (refreshWhenResourceChange)
         {
             star2anim = star2.GetComponent<AnimateStar>();
@@ -74,7 +74,7 @@ public class SetStarsUI : MonoBehaviour
         }
     }
 
-    private void SetStartUI()
+    private void AnimateStars()
     {
         int stars = resource.GetNumberOfStars();
 
